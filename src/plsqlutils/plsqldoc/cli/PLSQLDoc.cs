@@ -7,6 +7,11 @@ namespace plsqlutils.plsqldoc.cli
 {
     public class PLSQLDoc
     {
+        public static void Main(string[] args)
+        {
+            Test();
+        }
+
         /// <summary>
         /// Run the command line tool on a sample source file
         /// </summary>
