@@ -209,7 +209,7 @@ namespace PLSWrapperGenerator
 
             // The author line appears only when one is set. Parameters without a description are
             // left out, while con is always documented.
-            if (uc.Author != null)
+            if (!String.IsNullOrEmpty(uc.Author))
             {
                 comments.Append(String.Format("\r\n\t\t/// <author>{0}</author>", uc.Author));
             }
@@ -217,7 +217,7 @@ namespace PLSWrapperGenerator
             comments.Append("\r\n\t\t/// <param name=\"con\">An Oracle connection</param>");
             foreach (UnitParameter up in uc.Parameters)
             {
-                if (up.Description != null)
+                if (!String.IsNullOrEmpty(up.Description))
                 {
                     comments.Append(
                         String.Format("\r\n\t\t/// <param name=\"{0}\">{1}</param>",

@@ -178,6 +178,7 @@ namespace PLSWrapperGenerator
             this.packageModeCheck = new CheckBox();
             this.packageModeCheck.Name = "packageModeCheck";
             this.packageModeCheck.Text = "Package mode";
+            this.packageModeCheck.AutoSize = true;
             TabPage wrapperTab = new TabPage("C# wrapper");
             wrapperTab.Controls.Add(this.wrapperOutputBox);
             wrapperTab.Controls.Add(this.sourceBox);
