@@ -59,6 +59,7 @@ end pkg_people;
         {
             var units = PLSQLCommentor.GenerateCommentsFromSource(@"create package body pkg_x as
   -- a line comment: procedure hidden(a number);
+-- and the next line: procedure hidden_too(a number);
   /**
    * Counts rows.
    * @author Jane
@@ -83,7 +84,7 @@ end;");
 
             UnitComment f = units[1];
             Assert.Equal(UnitComment.UnitType.funct, f.ProgramUnitType);
-            Assert.Equal(12, f.LineNumber);
+            Assert.Equal(13, f.LineNumber);
             Assert.Equal("Counts rows.", f.Comment);
             Assert.Equal("Jane", f.Author);
             Assert.True(f.Deprecated);

@@ -105,7 +105,7 @@ namespace plsqlutils.plsqldoc.reader
                     }
                     sb.Append(src.Substring(lastLinePosition, startCommentPos - lastLinePosition));
                     lastLinePosition = endCommentPos;
-                    i = endCommentPos + 1;
+                    i = endCommentPos;
                 }
             }
             sb.Append(src.Substring(lastLinePosition, src.Length - lastLinePosition));
