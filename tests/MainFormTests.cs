@@ -21,6 +21,20 @@ namespace Tests
         }
 
         [Fact]
+        public void WindowOpensOnTheWelcomePageAndGoesBackToTheVersionInfo()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                TabPage welcome = Find<TabControl>(form, "tabs").SelectedTab;
+                Assert.Equal("Welcome", welcome.Text);
+                // Mono's WebBrowser has no engine, so the page stays blank: the control is shown and called.
+                Assert.True(welcome.Controls.OfType<WelcomeControl>().Single().Visible);
+                Find<Button>(form, "versionInfoButton").PerformClick();
+            }
+        }
+
+        [Fact]
         public void WrapperGeneratesThePackageAndItsFirstTwoUnits()
         {
             using (MainForm form = new MainForm())
