@@ -25,6 +25,12 @@ namespace PLSWrapperGenerator
         private ComboBox tapiKindCombo;
         private TextBox tapiOutputBox;
 
+        /// <summary>
+        /// The generator of each choice in tapiKindCombo, in the same order
+        /// </summary>
+        private static readonly Func<String, String, String, String, String>[] tapiGenerators =
+            { PLSTAPIGenerator.GeneratePackageBodyAndHeader, PLSTAPIGenerator.GeneratePackageBody, PLSTAPIGenerator.GeneratePackageHeader };
+
         public MainForm()
         {
             InitializeComponent();
@@ -58,18 +64,7 @@ namespace PLSWrapperGenerator
         {
             try
             {
-                if (tapiKindCombo.SelectedIndex == 0)
-                {
-                    ShowOutput(tapiOutputBox, PLSTAPIGenerator.GeneratePackageBodyAndHeader(tableNameBox.Text, userBox.Text, passwordBox.Text, databaseBox.Text));
-                }
-                else if (tapiKindCombo.SelectedIndex == 1)
-                {
-                    ShowOutput(tapiOutputBox, PLSTAPIGenerator.GeneratePackageBody(tableNameBox.Text, userBox.Text, passwordBox.Text, databaseBox.Text));
-                }
-                else
-                {
-                    ShowOutput(tapiOutputBox, PLSTAPIGenerator.GeneratePackageHeader(tableNameBox.Text, userBox.Text, passwordBox.Text, databaseBox.Text));
-                }
+                ShowOutput(tapiOutputBox, tapiGenerators[tapiKindCombo.SelectedIndex](tableNameBox.Text, userBox.Text, passwordBox.Text, databaseBox.Text));
             }
             catch (Exception ex)
             {

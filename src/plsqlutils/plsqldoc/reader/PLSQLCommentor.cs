@@ -102,7 +102,7 @@ namespace plsqlutils.plsqldoc.reader
                 afterParameters = start;
             }
 
-            Match returnType = returnPattern.Match(rest, Math.Min(afterParameters, rest.Length));
+            Match returnType = returnPattern.Match(rest, afterParameters);
             if (uc.ProgramUnitType == UnitComment.UnitType.funct && returnType.Success)
             {
                 uc.FunctionReturnType = returnType.Groups[1].Value;
