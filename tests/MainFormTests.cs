@@ -1,6 +1,8 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using plsqlutils.plsqldoc.reader;
+using plstapi;
 using PLSWrapperGenerator;
 using Xunit;
 
@@ -72,16 +74,20 @@ end;";
             using (MainForm form = new MainForm())
             {
                 form.Show();
-                Find<TextBox>(form, "databaseBox").Text = TestDatabase.Create();
+                string db = TestDatabase.Create();
+                Find<TextBox>(form, "databaseBox").Text = db;
                 Find<TextBox>(form, "tableNameBox").Text = "people";
                 string sql = Generate(form, 2, "tapiGenerateButton");
 
-                int spec = sql.IndexOf("create package tapi_people is");
-                Assert.StartsWith("create package body tapi_people is", sql);
+                int body = sql.IndexOf("create package body tapi_people is");
+                Assert.StartsWith("create package tapi_people is", sql);
                 Assert.Equal(new[] { "born", "id", "name" },
-                    sql.Substring(0, spec).Split('\n').Where(l => l.StartsWith("\tend get_")).Select(l => l.Substring(9).TrimEnd(';', '\r')));
-                Assert.Equal(4, sql.Substring(spec).Split('\n').Count(l => l.StartsWith("\tfunction get_")));
+                    sql.Substring(body).Split('\n').Where(l => l.StartsWith("\tend get_")).Select(l => l.Substring(9).TrimEnd(';', '\r')));
+                Assert.Equal(4, sql.Substring(0, body).Split('\n').Count(l => l.StartsWith("\tfunction get_")));
                 Assert.Contains("function get_salary(id people.id%type) return people.salary%type;", sql);
+
+                Exception noKey = Assert.Throws<Exception>(() => PLSTAPIGenerator.GeneratePackageBody("nobody", "u", "p", db));
+                Assert.Equal("The table NOBODY has no primary key", noKey.Message);
             }
         }
     }

@@ -22,8 +22,8 @@ namespace plstapi
             // for the generated source. A null table name throws.
             TableReader TR = new TableReader(tableName.ToUpper(), user, pass, db);
             PLSSourceBuilder PLSB = new PLSSourceBuilder(TR.TableName, TR.PrimaryKey.ToLower(), TR.Columns);
-            // The body comes first, then the specification, separated by one blank line.
-            return (PLSB.generatePackageBody()) + "\n\n" + (PLSB.generatePackageHeader());
+            // The specification comes first, then the body that needs it, separated by one blank line.
+            return (PLSB.generatePackageHeader()) + "\n\n" + (PLSB.generatePackageBody());
         }
 
         /// <summary>

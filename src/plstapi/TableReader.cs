@@ -77,9 +77,12 @@ namespace plstapi
                 ds = new DataSet();
                 da.Fill(ds);
 
-                // Only the first primary key column returned is kept. If the table has no primary
-                // key this throws: the message goes to the console, the columns already read are
-                // still returned, and PrimaryKey stays null.
+                // Only the first primary key column returned is kept. A table with no primary key,
+                // or one that is not found, is an error.
+                if (ds.Tables[0].Rows.Count == 0)
+                {
+                    throw new Exception("The table " + tableName + " has no primary key");
+                }
                 primaryKey = (string)ds.Tables[0].Rows[0]["column_name"];
                 
 
@@ -87,6 +90,7 @@ namespace plstapi
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message + " - " + ex.StackTrace);
+                throw;
             }
             finally
             {

@@ -29,6 +29,7 @@ namespace plsqlutils.plsqldoc.cli
                 {
                     sb.Append((char) c);
                 }
+                stream.Close();
 
                 PLSDocToHTMLExporter exporter = new PLSDocToHTMLExporter(sb.ToString());
                 exporter.WriteToFile("C:\\plsdoc_test.html");

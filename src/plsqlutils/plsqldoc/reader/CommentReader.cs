@@ -178,7 +178,9 @@ namespace plsqlutils.plsqldoc.reader
                         {
                             if (source.Substring(t, t + PLS_COMMENT_OPEN.Length - t).Equals(PLS_COMMENT_OPEN))
                             {
-                                if (source.Substring(t, t + PLSQLDOC_COMMENT_OPEN.Length - t).Equals(
+                                // "/**/" is an empty comment, not a doc comment.
+                                if (t + PLSQLDOC_COMMENT_OPEN.Length <= cmtStartPos
+                                        && source.Substring(t, t + PLSQLDOC_COMMENT_OPEN.Length - t).Equals(
                                         PLSQLDOC_COMMENT_OPEN))
                                 {
                                     programComment = source.Substring(t + PLSQLDOC_COMMENT_OPEN.Length, cmtStartPos

@@ -81,14 +81,19 @@ namespace plsqlutils.plsqldoc.reader
             cmd.Parameters.Add(new OracleParameter("tableName", pair.Value.Table));
             cmd.Parameters.Add(new OracleParameter("columnName", pair.Value.Column));
 
-            OracleDataReader dr = cmd.ExecuteReader();
             String actualType = null;
-            if (dr.Read())
+            try
             {
-                actualType = dr.GetString(0);
+                OracleDataReader dr = cmd.ExecuteReader();
+                if (dr.Read())
+                {
+                    actualType = dr.GetString(0);
+                }
             }
-
-            con.Close();
+            finally
+            {
+                con.Close();
+            }
 
             // if the pl/sql data type was found return it
             if (actualType != null && actualType.Length > 0)
@@ -146,7 +151,9 @@ namespace plsqlutils.plsqldoc.reader
                 return null;
             }
 
+            // A schema prefix (schema.table.column%type) is left out of the table name.
             String tableName = autoType.Substring(0, lastDot);
+            tableName = tableName.Substring(tableName.LastIndexOf('.') + 1);
             String colName = autoType.Substring(lastDot + 1, autoType.Length - lastDot - 1);
             Console.WriteLine("Table: " + tableName + ", col: " + colName);
             
