@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 
 namespace HTMLExporter
 {
@@ -37,7 +36,7 @@ namespace HTMLExporter
         /// <param name="textStr">The string of text</param>
         public HTMLText(string textStr)
         {
-            this.html = (new StringBuilder(HtmlSafeString(textStr)).ToString());
+            this.html = HtmlSafeString(textStr);
         }
 
         /// <summary>
@@ -88,11 +87,11 @@ namespace HTMLExporter
         /// <returns>A String version of this component</returns>
         public override string ToHTML()
         {
-            String beforeTags = "" + (isSmall ? "<small>" : "") + (isBold ? "<b>" : "")
+            String beforeTags = (isSmall ? "<small>" : "") + (isBold ? "<b>" : "")
                     + (isItalic ? "<i>" : "") + (isUnderline ? "<u>" : "");
             // Closing tags come in the reverse order of the opening ones so the nesting stays
             // well-formed, e.g. "<small><b>x</b></small>".
-            String afterTags = "" + (isUnderline ? "</u>" : "") + (isItalic ? "</i>" : "")
+            String afterTags = (isUnderline ? "</u>" : "") + (isItalic ? "</i>" : "")
                     + (isBold ? "</b>" : "") + (isSmall ? "</small>" : "");
 
             String fontStart = "";

@@ -68,7 +68,7 @@ namespace PLSWrapperGenerator
                     {
                         // ADD THE METHOD
 
-                        string s = "" + methodTemplate;
+                        string s = methodTemplate;
 
                         s = s.Replace("$METHODNAME$", PLSProcNameToCSMethod(uc.Title));
 

@@ -89,7 +89,7 @@ namespace plsqlutils.plsqldoc.reader
             int lastLinePosition = 0;
             for (int i = 0; i < src.Length - 2; i++)
             {
-                String tmp = src.Substring(i, i + 2 - i);
+                String tmp = src.Substring(i, PLS_COMMENT_SINGLE_LINE.Length);
 
                 if (tmp.Equals(PLS_COMMENT_SINGLE_LINE))
                 {
@@ -122,7 +122,7 @@ namespace plsqlutils.plsqldoc.reader
             {
                 return false;
             }
-            String val = str.Substring(pos, pos + cmpLen - pos);
+            String val = str.Substring(pos, cmpLen);
             // The comparison ignores case, so "PROCEDURE " and "Procedure " match too.
             return val.ToUpper().Equals(cmp.ToUpper());
         }
@@ -167,8 +167,7 @@ namespace plsqlutils.plsqldoc.reader
 
                     int cmtStartPos = CommentParser.skipWhiteSpaceReverse(source, idx - 1) + 1;
                     if ((cmtStartPos - PLSQLDOC_COMMENT_CLOSE.Length) > 0
-                            && source.Substring(cmtStartPos - PLSQLDOC_COMMENT_CLOSE.Length,
-                                    cmtStartPos - (cmtStartPos - PLSQLDOC_COMMENT_CLOSE.Length))
+                            && source.Substring(cmtStartPos - PLSQLDOC_COMMENT_CLOSE.Length, PLSQLDOC_COMMENT_CLOSE.Length)
                                     .Equals(PLSQLDOC_COMMENT_CLOSE))
                     {
 
@@ -176,11 +175,11 @@ namespace plsqlutils.plsqldoc.reader
 
                         for (int t = cmtStartPos; t >= 0; t--)
                         {
-                            if (source.Substring(t, t + PLS_COMMENT_OPEN.Length - t).Equals(PLS_COMMENT_OPEN))
+                            if (source.Substring(t, PLS_COMMENT_OPEN.Length).Equals(PLS_COMMENT_OPEN))
                             {
                                 // "/**/" is an empty comment, not a doc comment.
                                 if (t + PLSQLDOC_COMMENT_OPEN.Length <= cmtStartPos
-                                        && source.Substring(t, t + PLSQLDOC_COMMENT_OPEN.Length - t).Equals(
+                                        && source.Substring(t, PLSQLDOC_COMMENT_OPEN.Length).Equals(
                                         PLSQLDOC_COMMENT_OPEN))
                                 {
                                     programComment = source.Substring(t + PLSQLDOC_COMMENT_OPEN.Length, cmtStartPos
