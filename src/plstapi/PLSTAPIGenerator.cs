@@ -20,10 +20,10 @@ namespace plstapi
         {
             // The table name is upper-cased before the lookup, and the primary key is lower-cased
             // for the generated source. A null table name throws.
-            TableReader TR = new TableReader(tableName.ToUpper(), user, pass, db);
-            PLSSourceBuilder PLSB = new PLSSourceBuilder(TR.TableName, TR.PrimaryKey.ToLower(), TR.Columns);
+            TableReader reader = new TableReader(tableName.ToUpper(), user, pass, db);
+            PLSSourceBuilder builder = new PLSSourceBuilder(reader.TableName, reader.PrimaryKey.ToLower(), reader.Columns);
             // The specification comes first, then the body that needs it, separated by one blank line.
-            return (PLSB.generatePackageHeader()) + "\n\n" + (PLSB.generatePackageBody());
+            return builder.generatePackageHeader() + "\n\n" + builder.generatePackageBody();
         }
 
         /// <summary>
@@ -36,9 +36,9 @@ namespace plstapi
         /// <returns>A valid source string</returns>
         public static String GeneratePackageBody(String tableName, String user, String pass, String db)
         {
-            TableReader TR = new TableReader(tableName.ToUpper(), user, pass, db);
-            PLSSourceBuilder PLSB = new PLSSourceBuilder(TR.TableName, TR.PrimaryKey.ToLower(), TR.Columns);
-            return (PLSB.generatePackageBody());
+            TableReader reader = new TableReader(tableName.ToUpper(), user, pass, db);
+            PLSSourceBuilder builder = new PLSSourceBuilder(reader.TableName, reader.PrimaryKey.ToLower(), reader.Columns);
+            return builder.generatePackageBody();
         }
 
         /// <summary>
@@ -51,9 +51,9 @@ namespace plstapi
         /// <returns>A valid source string</returns>
         public static String GeneratePackageHeader(String tableName, String user, String pass, String db)
         {
-            TableReader TR = new TableReader(tableName.ToUpper(), user, pass, db);
-            PLSSourceBuilder PLSB = new PLSSourceBuilder(TR.TableName, TR.PrimaryKey.ToLower(), TR.Columns);
-            return (PLSB.generatePackageHeader());
+            TableReader reader = new TableReader(tableName.ToUpper(), user, pass, db);
+            PLSSourceBuilder builder = new PLSSourceBuilder(reader.TableName, reader.PrimaryKey.ToLower(), reader.Columns);
+            return builder.generatePackageHeader();
         }
     }
 }

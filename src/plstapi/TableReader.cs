@@ -51,7 +51,7 @@ namespace plstapi
 
             String connStr = "User Id=" + user + ";" +
                          "Password=" + pass + ";" +
-                         "Data Source=" + db + "";
+                         "Data Source=" + db;
 
             OracleConnection conn = null;
             try

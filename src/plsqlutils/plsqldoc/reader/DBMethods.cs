@@ -154,7 +154,7 @@ namespace plsqlutils.plsqldoc.reader
             // A schema prefix (schema.table.column%type) is left out of the table name.
             String tableName = autoType.Substring(0, lastDot);
             tableName = tableName.Substring(tableName.LastIndexOf('.') + 1);
-            String colName = autoType.Substring(lastDot + 1, autoType.Length - lastDot - 1);
+            String colName = autoType.Substring(lastDot + 1);
             Console.WriteLine("Table: " + tableName + ", col: " + colName);
             
             // return the name pair
